@@ -81,6 +81,7 @@ public class Record
     public static void AddScore( int _a )
     {
         SetScore((int)GetScore() + _a);
+        mCurrKill.Set(mCurrKill.Get() + _a);
     }
     /// <summary>
     /// mIsNew is true only while the current score exceeds the best stored before this call.
@@ -94,7 +95,6 @@ public class Record
             mIsNew = true;
             mBest.Set(mScore.Get());
         }
-        mCurrKill.Set(mCurrKill.Get() + _a);
     }
     public static long GetScore()
     {

@@ -50,8 +50,8 @@ public class CPlayer : MonoBehaviour
         float near = REACH;
         foreach (Transform child in mTrans.parent)
         {
-            Enemy enemy = child.GetComponent<Enemy>();
-            if (enemy == null || enemy.estate != Enemy.eSTATE.MOVE)
+            Enemy enemy = Running(child);
+            if (enemy == null)
             {
                 continue;
             }
@@ -90,8 +90,8 @@ public class CPlayer : MonoBehaviour
         float py = mTrans.position.y + mBox2D.center.y - mBox2D.size.y * 0.5f;
         foreach (Transform child in mTrans.parent)
         {
-            Enemy enemy = child.GetComponent<Enemy>();
-            if (enemy == null || enemy.estate != Enemy.eSTATE.MOVE)
+            Enemy enemy = Running(child);
+            if (enemy == null)
             {
                 continue;
             }
@@ -104,5 +104,12 @@ public class CPlayer : MonoBehaviour
             }
         }
         return false;
+    }
+
+    // The enemy on this child of the scene while it runs in, else null.
+    static Enemy Running( Transform _child )
+    {
+        Enemy enemy = _child.GetComponent<Enemy>();
+        return (enemy != null && enemy.estate == Enemy.eSTATE.MOVE) ? enemy : null;
     }
 }

@@ -20,11 +20,6 @@ namespace UnityEngine
             get { return new Vector2(0.0f, 0.0f); }
         }
 
-        public static Vector2 one
-        {
-            get { return new Vector2(1.0f, 1.0f); }
-        }
-
         public void Normalize()
         {
             float len = (float)Math.Sqrt(x * x + y * y);
@@ -173,6 +168,5 @@ namespace UnityEngine
         public static float Cos(float f) { return (float)Math.Cos(f); }
         public static float Sin(float f) { return (float)Math.Sin(f); }
         public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
-        public static float Abs(float f) { return Math.Abs(f); }
     }
 }

@@ -208,14 +208,14 @@ public static class Util {
 		if (_str == null || _str == string.Empty || _str == "non")
 			return 0.0f;
 		
-		return float.Parse(_str);
+		return float.Parse(_str, System.Globalization.CultureInfo.InvariantCulture);
 	}
 	
 	static public double ToDouble(string _str) {		
 		if (_str == null || _str == string.Empty || _str == "non")
 			return 0.0f;
 		
-		return double.Parse(_str);
+		return double.Parse(_str, System.Globalization.CultureInfo.InvariantCulture);
 	}
 	
 	static public bool IsExistFile(string filename) {
@@ -378,10 +378,9 @@ public static class Util {
 	public static System.Object BinaryDeserialize(string _filename) {
 		string _path = Application.persistentDataPath + "/" + _filename;
 		BinaryFormatter s = new BinaryFormatter();
-		FileStream _fs = new FileStream(_path, FileMode.Open);
-		object _obj = s.Deserialize(_fs);
-		_fs.Close();
-		return _obj;
+		using (FileStream _fs = new FileStream(_path, FileMode.Open)) {
+			return s.Deserialize(_fs);
+		}
 	}
 	
 	public static byte[] StrToByteArray(string _str) {

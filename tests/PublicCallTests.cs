@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -93,10 +94,20 @@ public class PublicCallTests : SceneTest
         Assert.Equal(0, Util.ToInt("non"));
         Assert.Equal(12345678901L, Util.ToLong("12345678901"));
         Assert.Equal(0L, Util.ToLong(""));
-        Assert.Equal(1.5f, Util.ToFloat("1.5"));
         Assert.Equal(0.0f, Util.ToFloat(null));
-        Assert.Equal(2.25, Util.ToDouble("2.25"));
         Assert.Equal(0.0, Util.ToDouble("non"));
+        // The data writes decimals with a dot, also on a device whose locale uses a comma.
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            Assert.Equal(1.5f, Util.ToFloat("1.5"));
+            Assert.Equal(2.25, Util.ToDouble("2.25"));
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Fact]

@@ -47,7 +47,7 @@ public class PlayWnd : MonoBehaviour
         // The game is laid out for a fixed 800x480 full-screen resolution.
         Screen.SetResolution(800, 480, true);
         mInst = this;
-        Util.RandSeed((int) Time.time);
+        Util.RandSeed((int) System.DateTime.Now.Ticks);
         GameObject prefab = (GameObject) Util.LoadRes("Prefab/enemy");
         mEnemys = new GameObject[MAX_ENEMY_CNT];
         for (int i = 0; i < MAX_ENEMY_CNT; i++)

@@ -157,7 +157,7 @@ public static class Util {
 	}
 	
 	static public Vector2 RotateZ(float tx, float ty, float cx, float cy, float angle) {
-		float r = 0.017453292f * angle;
+		float r = Mathf.Deg2Rad * angle;
 		float cosq = Mathf.Cos(r);
 		float sinq = Mathf.Sin(r);
 		float p1 = 0;

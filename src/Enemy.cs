@@ -134,7 +134,7 @@ public class Enemy : MonoBehaviour
         mTrans.rotation = Quaternion.identity;
         mRunType = Util.GetRand( 1, 3 );
         int rspd = Util.GetRand( 4, 6 );
-        mSpd = (float)rspd + sc * 0.02f;
+        mSpd = rspd + sc * 0.02f;
         mAnim.speed = 0.8f + 0.8f * ( mSpd / 4.0f );
         mAnim.SetInteger( "run_type", mRunType );
         estate = eSTATE.READY;

@@ -74,9 +74,7 @@ public class Record
     }
     public static string ToStr()
     {
-        string r = string.Empty;
-        r = r + mDie.Get() + "\n" + mBest.Get() + "\n" + mCurrKill.Get() + "\n" + mBestKill.Get() + "\n";
-        return r;
+        return mDie.Get() + "\n" + mBest.Get() + "\n" + mCurrKill.Get() + "\n" + mBestKill.Get() + "\n";
     }
     public static void AddScore( int _a )
     {

@@ -20,7 +20,7 @@ public class Sound : MonoBehaviour
 	
 	private static AudioSource[] arrSnd = null;
 	void Awake() {
-		arrSnd = (AudioSource[])this.GetComponents<AudioSource>();
+		arrSnd = this.GetComponents<AudioSource>();
 	}
 	
 	public static void Play(eSND _idx) {
@@ -45,9 +45,7 @@ public class Sound : MonoBehaviour
 	}
 	
 	public static bool IsPlaying(eSND _idx) {
-		bool ret = false;
 		int idx = (int)(_idx);
-		ret = arrSnd[idx].isPlaying;
-		return ret;
+		return arrSnd[idx].isPlaying;
 	}
 }

@@ -120,10 +120,6 @@ public class UI : MonoBehaviour
 	
 	public void SetVisibleTitle(bool _b) {
 		mTitle.gameObject.SetActive(true);
-		Transform num = mTitle.Find("number");
-		tk2dSprite ns0 = num.Find("0").GetComponent<tk2dSprite>();
-		tk2dSprite ns1 = num.Find("1").GetComponent<tk2dSprite>();
-		tk2dSprite ns2 = num.Find("2").GetComponent<tk2dSprite>();
 		
 		mBtnGroup.gameObject.SetActive(true);
 		mBtnGameCenter.gameObject.SetActive(true);
@@ -213,8 +209,6 @@ public class UI : MonoBehaviour
 		}
 		mNewRecord.localScale = new Vector3(2.0f, 2.0f, 1.0f);
 		
-		Transform num = mResult.Find("best");
-		num = num.Find("score");
 		int goal = (int)Record.GetBest();
 		if (goal > 999) {
 			goal = 999;

@@ -160,32 +160,27 @@ public static class Util {
 		float r = Mathf.Deg2Rad * angle;
 		float cosq = Mathf.Cos(r);
 		float sinq = Mathf.Sin(r);
-		float p1 = 0;
-		float p2 = 0;
 		tx -= cx;
 		ty -= cy;
-		p1 = tx * cosq + ty * sinq;
-		p2 = ty * cosq - tx * sinq;
+		float p1 = tx * cosq + ty * sinq;
+		float p2 = ty * cosq - tx * sinq;
 		p1 += cx;
 		p2 += cy;
 		return new Vector2(p1, p2);
 	}
 	
 	static public Vector2 RotateZ(float tx, float ty, float cx, float cy, float sinq, float cosq) {
-		float p1 = 0;
-		float p2 = 0;
 		tx -= cx;
 		ty -= cy;
-		p1 = tx * cosq + ty * sinq;
-		p2 = ty * cosq - tx * sinq;
+		float p1 = tx * cosq + ty * sinq;
+		float p2 = ty * cosq - tx * sinq;
 		p1 += cx;
 		p2 += cy;
 		return new Vector2(p1, p2);
 	}
 	
 	static public Vector2 GetLookAt(Vector2 v1, Vector2 v2) {
-		Vector2 v = Vector2.zero;
-		v = v2 - v1;
+		Vector2 v = v2 - v1;
 		v.Normalize();
 		return v;
 	}

@@ -24,8 +24,8 @@ public class GameManager : OnStateLoadedListener
 
     private bool mAuthenticating = false;
 
-    private long mBest1;
-    private long mBest2;
+    private long mSentBest;
+    private long mSentBestKill;
     private OnStateLoadedListener mAppStateListener;
 
     public void Refresh()
@@ -107,34 +107,34 @@ public class GameManager : OnStateLoadedListener
         }
     }
     /// <summary>
-    /// Each board is sent a score only when it beats the value last sent this session. mBest1 and
-    /// mBest2 start at 0, so the first authenticated call posts any positive best. The cached value
-    /// updates right after ReportScore is called, not in its callback, so a value is not sent again
-    /// until the best rises.
+    /// Each board is sent a score only when it beats the value last sent this session.
+    /// mSentBest and mSentBestKill start at 0, so the first authenticated call posts any positive
+    /// best. The cached value updates right after ReportScore is called, not in its callback, so a
+    /// value is not sent again until the best rises.
     /// </summary>
     public void PostToLeaderboard()
     {
         long currScore = Record.GetBest();
         if (Authenticated)
         {
-            if ( currScore > mBest1 )
+            if ( currScore > mSentBest )
             {
                 Social.ReportScore(currScore, "LEADERBOARD_BEST_SCORE_ID", (bool success) =>
                 {  
                 });
-                mBest1 = currScore;
+                mSentBest = currScore;
             }
         }
 
         currScore = Record.GetBestKill();
         if (Authenticated)
         {
-            if ( currScore > mBest2 )
+            if ( currScore > mSentBestKill )
             {
                 Social.ReportScore(currScore, "LEADERBOARD_BEST_KILL_ID", (bool success) =>
                 {
                 });
-                mBest2 = currScore;
+                mSentBestKill = currScore;
             }
         }
     }

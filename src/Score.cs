@@ -108,13 +108,13 @@ public class Score : MonoBehaviour
 		
 		bool isBlood = false;
 		
-		int nn = mNum;
+		int prevNum = mNum;
 		mNum += _num;
 		_num = mNum;
 		
 		// The ones digit drops when the score crosses a multiple of ten, e.g. 8 + 3 = 11 gives 8 >
 		// 1.
-		if((nn % 10) > (mNum % 10)) {
+		if((prevNum % 10) > (mNum % 10)) {
 			mIsAni = true;
 			isBlood = true;
 		}
